@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using GoogleMobileAds.Api;
-using AdmobAds;
 
 public class BannerInstance : MonoBehaviour
 {

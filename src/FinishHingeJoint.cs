@@ -88,7 +88,7 @@ public class FinishHingeJoint : MonoBehaviour
             return;
         }
 
-        if(!CarControlScript.isBoom && !isCrashed)
+        if(CarControlScript.isBoom && !isCrashed)
         {
             StartCoroutine("CrashCarAfterBoom");
         }

@@ -26,10 +26,9 @@ public class TableSettings : MonoBehaviour
             component.fontSize = fontSize;
             component.color = fontColor;
             component.alignment = textAnchor;
-            // Despite its name, textFieldWidth sets the height of each text rect; the width is
-            // kept.
-            component.GetComponent<RectTransform>().sizeDelta = new Vector2(component.GetComponent<RectTransform>().sizeDelta.x,
-                textFieldWidth);
+            // textFieldWidth sets the width of each text rect; the height is kept.
+            component.GetComponent<RectTransform>().sizeDelta = new Vector2(textFieldWidth,
+                component.GetComponent<RectTransform>().sizeDelta.y);
         }
     }
 }

@@ -156,7 +156,7 @@ public class UIManager : MonoBehaviour
 
         videoReward.buttonClaim.onClick.AddListener(() => { OpenReward(); });
         // The claim button is usable only if a rewarded video is ready when the race scene starts.
-        videoReward.Activate(GoogleMobileAd.IsRewardedVideoReady ? RewardRegularState.CLAIMABLE : RewardRegularState.LOCKED);
+        videoReward.Activate(GoogleMobileAd.IsRewardedVideoReady ? RewardRegularState.CLAIM : RewardRegularState.LOADING);
         ToggleSlowMotion();
         InitLanguageKeys();
     }

@@ -1,0 +1,4 @@
+public enum RewardDailyState
+{
+    RECEIVED, LOCKED, CLAIM, TIMER
+}

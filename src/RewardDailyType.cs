@@ -1,0 +1,4 @@
+public enum RewardDailyType
+{
+    MONEY, CAR
+}

@@ -1,0 +1,4 @@
+public enum RewardRegularState
+{
+    CLAIM, LOADING, TIMER
+}

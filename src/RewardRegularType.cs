@@ -1,0 +1,4 @@
+public enum RewardRegularType
+{
+    TIME, AD, VIDEOAD
+}

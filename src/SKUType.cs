@@ -1,0 +1,4 @@
+public enum SKUType
+{
+    CONSUMABLE, NON_CONSUMABLE
+}
