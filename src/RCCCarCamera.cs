@@ -89,7 +89,7 @@ public class RCCCarCamera : MonoBehaviour {
         
         startPositions = arenaManager.positions;
         // Enemies take start slots 0 to numberOfPlayers-2 and the player takes slot
-        // numberOfPlayers, so positions needs at least numberOfPlayers+1 entries and
+        // numberOfPlayers-1, so positions needs at least numberOfPlayers entries and
         // numberOfPlayers must be at least 1.
         enemies = new GameObject[numberOfPlayers - 1];
 
@@ -101,8 +101,7 @@ public class RCCCarCamera : MonoBehaviour {
             script1.isNames = EnableNames;
             script1.isArrows = EnableArrows;
         }
-        // Slot numberOfPlayers-1 is never used by these spawns.
-        Player = Instantiate(Resources.Load("Prefabs/Vehicles/" + ContentManager.NamesCar[PlayerPrefs.GetInt("gamecar")]) as GameObject, startPositions[numberOfPlayers].transform.position, startPositions[numberOfPlayers].transform.rotation) as GameObject;
+        Player = Instantiate(Resources.Load("Prefabs/Vehicles/" + ContentManager.NamesCar[PlayerPrefs.GetInt("gamecar")]) as GameObject, startPositions[numberOfPlayers - 1].transform.position, startPositions[numberOfPlayers - 1].transform.rotation) as GameObject;
         playerCar = Player.transform;
         scriptCar = playerCar.GetComponent<RCCCarControllerV2>();
         scriptCar.isNames = false;

@@ -239,7 +239,7 @@ public class UIMenuManager : MonoBehaviour
     public void ButtonSkip()
     {
         camTransfScript.i = camTransfScript.testPos.Length - 1; //если больше не будет трансформировать
-        camTransfScript.speed = 5; //Ускоримся
+        camTransfScript.speed *= 5; //Ускоримся
         ButSkip.SetActive(false); //выключим кнопку пропусна
     }
 
