@@ -251,7 +251,7 @@ public static class Scenes
         daily.timeSettings = new RewardsDaily.DurationSettings { days = 1 };
         daily.MaxCarRewardsCount = 3;
         daily.rewards = new List<RewardsDaily.RewardsDailyItem>();
-        int[] money = { 1000, 2000, 3000, 0, 5000, 7500, 12000 };
+        int[] money = { 1000, 2000, 3000, 4000, 5000, 7500, 12000 };
         for (int d = 1; d <= 7; d++)
         {
             string n = "DailyDay" + d;
@@ -338,7 +338,7 @@ public static class Scenes
         u.healthBar.AddComponent<Scrollbar>();
         u.speedometr = Ui("speedometr", hud);
         u.radarUI = Ui("radarUI", hud);
-        u.buttPause = Btn("ButtonPause", hud, u.ButtonPause);
+        u.buttPause = Btn("ButtonPause", ui, u.ButtonPause);
         u.buttCamera = Btn("buttCamera", hud, null);
         u.scoresUI = Ui("scoresUI", hud);
         u.textScoresTitle = Label("textScoresTitle", u.scoresUI.transform);
