@@ -234,7 +234,7 @@ public class AdsSystem {
     /// <summary>
     /// Remembers whether timeScale was already 0, so closing the ad does not resume a game that was
     /// paused before it. sourcesIDs marks the sources that were playing, and resuming replays only
-    /// those.
+    /// those; sources that appear while the ad shows are left as they are.
     /// </summary>
     private static void PauseGame(bool isPause) {
         List<AudioSource> sources = GetAllAudioSources();
@@ -251,7 +251,7 @@ public class AdsSystem {
         } else {
             Time.timeScale = isZeroTimeScale ? 0 : 1;
             isZeroTimeScale = false;
-            for (int i = 0; i < sources.Count; i++) {
+            for (int i = 0; i < Mathf.Min(sources.Count, sourcesIDs.Length); i++) {
                 if (sourcesIDs[i] == 1) {
                     sources[i].Play();
                 }
@@ -260,14 +260,18 @@ public class AdsSystem {
     }
 
     private static List<AudioSource> GetAllAudioSources() {
-        List<AudioSource> sources = new List<AudioSource>();
+        List<AudioSource> sources = new List<AudioSource>(Object.FindObjectsOfType<AudioSource>());
         if (sources.Count == 0) { Debug.LogWarning("There aren't any audiosources setted in"); }
         return sources;
     }
 
     #region INTERFACE
 
+    /// <summary>
+    /// Index 2 must be the AD slot in RewardsRegular.
+    /// </summary>
     private static void InterstitialReady(bool isActive) {
+        if (RewardsRegular.instance) RewardsRegular.instance.rewards[2].content.Activate(isActive ? RewardRegularState.CLAIM : RewardRegularState.LOADING);
     }
 
     /// <summary>
@@ -284,6 +288,10 @@ public class AdsSystem {
     #region REWARD
 
     private static void GetAdReward() {
+        if (getAdReward) {
+            if (RewardsRegular.instance) RewardsRegular.instance.rewards[2].content.ClaimReward();
+        }
+        getAdReward = false;
     }
 
     private static void GetVideoAdReward() {

@@ -70,7 +70,7 @@ public class NetworkTime
 	{
 		get
 		{
-			return new string[] { "pool.ntp.org"};
+			return new string[] { PlayerPrefs.GetString ("NtpServer", "pool.ntp.org") };
 		}
 	}
 

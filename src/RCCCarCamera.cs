@@ -187,7 +187,7 @@ public class RCCCarCamera : MonoBehaviour {
 				scriptCar.restartDashBoard = false;
 				scriptCar.enableBar = false;
                 TargetsSearching();
-				if (Targets.Length != 0) {
+				if (Targets.Length > 1) {
 					playerCar = Targets [Random.Range (0, Targets.Length)].transform;
 				} else if (Targets.Length==1) {
                     UIManagerScript.Finish();

@@ -43,6 +43,7 @@ public class RateSystem: MonoBehaviour {
 	}
 
 	static void AppleNewRate(){
+		SKStoreReviewController.RequestReview ();
 	}
 
 	/// <summary>

@@ -95,6 +95,7 @@ public class StarsPointer : MonoBehaviour, IDragHandler, IPointerDownHandler {
 	}
 
 	void Close(){
+		Time.timeScale = 1f;
 		Destroy (_panelMain.gameObject);
 	}
 

@@ -409,9 +409,9 @@ public class UIManager : MonoBehaviour
         }
         for (int i = 0; i < scorePlaces.Length; i++)
         {
-            // Places are numbered from 0, and there must be at least as many players as
+            // Places are numbered from 1, and there must be at least as many players as
             // scorePlaces entries.
-            scorePlaces[i].text = i + ". " + scoresScripts[i].pName + " " + scoresScripts[i].pScore.ToString();
+            scorePlaces[i].text = (i + 1) + ". " + scoresScripts[i].pName + " " + scoresScripts[i].pScore.ToString();
         }
     }
 
