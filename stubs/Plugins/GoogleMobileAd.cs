@@ -72,8 +72,6 @@ public static class GoogleMobileAd {
     /// <summary>Host-facing: an interstitial is open (between ShowInterstitialAd and its close on the next frame).</summary>
     public static bool IsInterstitialShowing { get; private set; }
     static bool IsRewardedVideoShowing;
-    /// <summary>Host-facing: the device ids given to AddTestDevice.</summary>
-    public static IReadOnlyList<string> TestDevices { get { return testDevices; } }
 
     static readonly List<string> testDevices = new List<string>();
     static readonly Dictionary<int, GoogleMobileAdBanner> banners = new Dictionary<int, GoogleMobileAdBanner>();

@@ -7,10 +7,6 @@ using UnityEngine;
 public enum AndroidDialogTheme { Holo }
 
 public class AndroidMessage {
-    public static AndroidMessage Create(string title, string message) {
-        return Create(title, message, AndroidDialogTheme.Holo);
-    }
-
     public static AndroidMessage Create(string title, string message, AndroidDialogTheme theme) {
         Debug.Log("AndroidMessage: " + title + ": " + message);
         return new AndroidMessage();

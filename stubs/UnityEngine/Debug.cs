@@ -26,7 +26,6 @@ namespace UnityEngine
         public static void LogWarning(object message, Object context) => Emit(LogType.Warning, message);
         public static void LogError(object message) => Emit(LogType.Error, message);
         public static void LogError(object message, Object context) => Emit(LogType.Error, message);
-        public static void LogFormat(string format, params object[] args) => Emit(LogType.Log, string.Format(CultureInfo.InvariantCulture, format, args));
         public static void LogWarningFormat(string format, params object[] args) => Emit(LogType.Warning, string.Format(CultureInfo.InvariantCulture, format, args));
 
         public static void LogException(Exception exception) => LogException(exception, null);

@@ -37,10 +37,8 @@ namespace UnityEngine
         // ---- Instantiate ----
         public static Object Instantiate(Object original) => Clone(original, null, null, null);
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clone(original, null, position, rotation);
-        public static Object Instantiate(Object original, Transform parent) => Clone(original, parent, null, null);
         public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, null, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, null, position, rotation);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, null, null);
 
         static Object Clone(Object original, Transform parent, Vector3? position, Quaternion? rotation)
         {
