@@ -35,12 +35,12 @@ namespace UnityEngine
         public override string ToString() => Alive(this) ? name + " (" + GetType().FullName + ")" : "null";
 
         // ---- Instantiate ----
-        public static Object Instantiate(Object original) => Clone(original, null, null, null);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clone(original, null, position, rotation);
-        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, null, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, null, position, rotation);
+        public static Object Instantiate(Object original) => Clone(original, null, null);
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clone(original, position, rotation);
+        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, null);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, position, rotation);
 
-        static Object Clone(Object original, Transform parent, Vector3? position, Quaternion? rotation)
+        static Object Clone(Object original, Vector3? position, Quaternion? rotation)
         {
             if (!Alive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject source = original as GameObject ?? (original as Component)?.gameObject;
@@ -51,7 +51,7 @@ namespace UnityEngine
                 copy.m_InstanceID = ++nextId;
                 return copy;
             }
-            var map = Serializer.CloneHierarchy(source, parent, position, rotation);
+            var map = Serializer.CloneHierarchy(source, position, rotation);
             return map[original];
         }
 

@@ -71,20 +71,17 @@ namespace UnityEngine
             ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
 
         /// <summary>Copies a GameObject hierarchy; returns the map from each original GameObject and component to its copy.</summary>
-        internal static Dictionary<Object, Object> CloneHierarchy(GameObject source, Transform parent, Vector3? position, Quaternion? rotation)
+        internal static Dictionary<Object, Object> CloneHierarchy(GameObject source, Vector3? position, Quaternion? rotation)
         {
             var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             var pairs = new List<(Component from, Component to)>();
-            GameObject root = CloneTree(source, parent, map, pairs);
+            GameObject root = CloneTree(source, null, map, pairs);
             root.name = source.name + "(Clone)";
             foreach (var (from, to) in pairs)
                 foreach (var f in Fields(from.GetType()))
                     f.SetValue(to, CopyValue(f.FieldType, f.GetValue(from), map, 0));
-            if (parent == null)
-            {
-                root.transform.localPosition = position ?? source.transform.position;
-                root.transform.localRotation = rotation ?? source.transform.rotation;
-            }
+            root.transform.localPosition = position ?? source.transform.position;
+            root.transform.localRotation = rotation ?? source.transform.rotation;
             Engine.Wake(root);
             return map;
         }
