@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Static wrapper over the GoogleMobileAd plugin. Its handlers pause the game while an ad shows,
-/// reload ads after use and pay the video reward.
+/// reload ads after use and pay the video reward and the AD reward (RewardsRegular index 1 and 2).
 /// </summary>
 public class AdsSystem {
 
@@ -287,9 +287,12 @@ public class AdsSystem {
 
     #region REWARD
 
+    /// <summary>
+    /// The AD slot pays only while it is shown, so only for the interstitial its own button opened.
+    /// </summary>
     private static void GetAdReward() {
         if (getAdReward) {
-            if (RewardsRegular.instance) RewardsRegular.instance.rewards[2].content.ClaimReward();
+            if (RewardsRegular.instance && RewardsRegular.instance.rewards[2].content.gameObject.activeInHierarchy) RewardsRegular.instance.rewards[2].content.ClaimReward();
         }
         getAdReward = false;
     }

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Holds the regular reward slots. AdsSystem addresses the slot at index 1 as the rewarded video
-/// slot, so list order matters.
+/// slot and index 2 as the AD slot, so list order matters.
 /// </summary>
 public class RewardsRegular : MonoBehaviour {
 

@@ -77,6 +77,20 @@ public class RewardsTests
         Assert.Equal(850, PlayerPrefs.GetInt("money"));
     }
 
+    /// <summary>An interstitial tapped in the Menu before the rewards panel was opened pays nothing and resumes the Menu.</summary>
+    [Fact]
+    public void AnInterstitialTappedOutsideTheAdSlotPaysNothing()
+    {
+        TestGame.Menu(0);
+        TestGame.Click("ButtonCars");
+        Assert.True(GoogleMobileAd.ClickInterstitial());
+        EngineHost.Frame();
+        Assert.Equal(0, PlayerPrefs.GetInt("money"));
+        Assert.DoesNotContain(TestGame.Log, line => line.StartsWith("Exception"));
+        Assert.Equal(1, Time.timeScale);
+        Assert.True(Scenes.Find<AudioSource>("MenuMusic").isPlaying);
+    }
+
     /// <summary>
     /// The streak: the next day after one period, a car on day 4 (the next locked one, selected),
     /// back to day 1 after two periods, and money instead of a car once no car may be given.
