@@ -73,7 +73,6 @@ public static class GoogleMobileAd {
     public static bool IsInterstitialShowing { get; private set; }
     static bool IsRewardedVideoShowing;
 
-    static readonly List<string> testDevices = new List<string>();
     static readonly Dictionary<int, GoogleMobileAdBanner> banners = new Dictionary<int, GoogleMobileAdBanner>();
     static int nextBannerId;
     static readonly List<(int frame, Action action)> queue = new List<(int, Action)>();
@@ -87,7 +86,6 @@ public static class GoogleMobileAd {
         OnRewarded = null;
         OnRewardedVideoLoaded = OnRewardedVideoStarted = OnRewardedVideoAdOpened = OnRewardedVideoAdClosed = OnRewardedVideoAdLeftApplication = null;
         IsInited = IsInterstitialReady = IsRewardedVideoReady = IsInterstitialShowing = IsRewardedVideoShowing = false;
-        testDevices.Clear();
         banners.Clear();
         nextBannerId = 0;
         queue.Clear();
@@ -99,7 +97,7 @@ public static class GoogleMobileAd {
         Debug.Log("GoogleMobileAd: initialised");
     }
 
-    public static void AddTestDevice(string deviceId) { testDevices.Add(deviceId); }
+    public static void AddTestDevice(string deviceId) { }
 
     public static GoogleMobileAdBanner CreateAdBanner(TextAnchor anchor, GADBannerSize size) {
         var banner = new GoogleMobileAdBanner(++nextBannerId);

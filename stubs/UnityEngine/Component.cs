@@ -14,7 +14,6 @@ namespace UnityEngine
         public string tag { get => m_GameObject.tag; set => m_GameObject.tag = value; }
 
         public T GetComponent<T>() => m_GameObject.GetComponent<T>();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => m_GameObject.GetComponentInParent<T>();
     }
@@ -41,16 +40,7 @@ namespace UnityEngine
     {
         internal bool awoken, started, onEnableCalled;
 
-        public Coroutine StartCoroutine(IEnumerator routine)
-        {
-            if (routine == null) throw new NullReferenceException("routine is null");
-            if (!gameObject.activeInHierarchy)
-            {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!", this);
-                return null;
-            }
-            return Engine.StartCoroutine(this, routine);
-        }
+        public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
 
         public Coroutine StartCoroutine(string methodName)
         {
@@ -60,7 +50,6 @@ namespace UnityEngine
                 if (m != null && typeof(IEnumerator).IsAssignableFrom(m.ReturnType))
                     return StartCoroutine((IEnumerator)m.Invoke(this, null));
             }
-            Debug.LogError("Coroutine '" + methodName + "' couldn't be started!", this);
             return null;
         }
 

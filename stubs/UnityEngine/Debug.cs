@@ -8,24 +8,17 @@ using System.Text;
 
 namespace UnityEngine
 {
-    public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
+    public enum LogType { Log, Warning, Error, Exception }
 
-    public enum RuntimePlatform
-    {
-        OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11,
-        LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17
-    }
+    public enum RuntimePlatform { Android, IPhonePlayer }
 
-    public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
+    public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
     public static class Debug
     {
         public static void Log(object message) => Emit(LogType.Log, message);
-        public static void Log(object message, Object context) => Emit(LogType.Log, message);
         public static void LogWarning(object message) => Emit(LogType.Warning, message);
-        public static void LogWarning(object message, Object context) => Emit(LogType.Warning, message);
         public static void LogError(object message) => Emit(LogType.Error, message);
-        public static void LogError(object message, Object context) => Emit(LogType.Error, message);
         public static void LogWarningFormat(string format, params object[] args) => Emit(LogType.Warning, string.Format(CultureInfo.InvariantCulture, format, args));
 
         public static void LogException(Exception exception) => LogException(exception, null);

@@ -16,7 +16,6 @@ namespace UnityEngine
         static readonly List<(Object obj, double due)> destroyQueue = new List<(Object, double)>();
         internal static readonly List<string> guiLabels = new List<string>();
         internal static readonly List<Texture> guiTextures = new List<Texture>();
-        internal static readonly HashSet<(Collider, Collider)> ignoredCollisions = new HashSet<(Collider, Collider)>();
 
         internal static bool assetMode;
         internal static int building;   // > 0 while a scene or prefab is being built: no messages
@@ -293,7 +292,7 @@ namespace UnityEngine
             foreach (var go in objects) { go.m_Destroyed = true; foreach (var c in go.components) c.m_Destroyed = true; }
             foreach (var go in assets) { go.m_Destroyed = true; foreach (var c in go.components) c.m_Destroyed = true; }
             objects.Clear(); assets.Clear(); behaviours.Clear(); coroutines.Clear(); destroyQueue.Clear();
-            guiLabels.Clear(); guiTextures.Clear(); ignoredCollisions.Clear();
+            guiLabels.Clear(); guiTextures.Clear();
             scenes.Clear(); prefabs.Clear();
             activeScene = pendingScene = null;
             assetMode = false;

@@ -13,12 +13,11 @@ namespace UnityEngine
         public static event Action Resetting;
 
         /// <summary>Real seconds one Frame() lasts.</summary>
-        public static float FrameTime { get; set; } = 0.02f;
+        public static float FrameTime { get; } = 0.02f;
         /// <summary>What Application.platform answers.</summary>
         public static RuntimePlatform Platform { get; set; } = RuntimePlatform.Android;
         /// <summary>What Application.identifier answers.</summary>
-        public static string Identifier { get; set; } = DefaultIdentifier;
-        const string DefaultIdentifier = "com.example.game";
+        public static string Identifier { get; } = "com.example.game";
 
         public static IReadOnlyList<string> GuiLabels => Engine.guiLabels;
         public static IReadOnlyList<Texture> GuiTextures => Engine.guiTextures;
@@ -33,9 +32,7 @@ namespace UnityEngine
             RenderSettings.skybox = null;
             Resources.Clear();
             SceneManager.ClearHandlers();
-            FrameTime = 0.02f;
             Platform = RuntimePlatform.Android;
-            Identifier = DefaultIdentifier;
             PlayerPrefs.Load();
             Resetting?.Invoke();
         }
@@ -90,9 +87,6 @@ namespace UnityEngine
         public static void PointerDown(GameObject target, Vector2 screenPosition) =>
             SendPointer<IPointerDownHandler>(target, screenPosition, (h, d) => h.OnPointerDown(d));
 
-        public static void Drag(GameObject target, Vector2 screenPosition) =>
-            SendPointer<IDragHandler>(target, screenPosition, (h, d) => h.OnDrag(d));
-
         static void SendPointer<T>(GameObject target, Vector2 position, Action<T, PointerEventData> send)
         {
             if (target == null || !target.activeInHierarchy) return;
@@ -103,10 +97,10 @@ namespace UnityEngine
         }
 
         public static void Collide(GameObject target, GameObject other) =>
-            target.SendMessage("OnCollisionEnter", new Collision(other, other.GetComponent<Rigidbody>()), SendMessageOptions.DontRequireReceiver);
+            target.SendMessage("OnCollisionEnter", new Collision(other, other.GetComponent<Rigidbody>()));
 
         public static void Trigger(GameObject target, GameObject other) =>
-            target.SendMessage("OnTriggerEnter", other.GetComponent<Collider>(), SendMessageOptions.DontRequireReceiver);
+            target.SendMessage("OnTriggerEnter", other.GetComponent<Collider>());
 
         /// <summary>OnApplicationQuit to every script of an active object, then PlayerPrefs.Save().</summary>
         public static void Quit()

@@ -5,8 +5,6 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
-
     public sealed class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
@@ -16,7 +14,6 @@ namespace UnityEngine
         internal readonly bool isAsset;
         string m_Tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, Type.EmptyTypes) { }
 
         public GameObject(string name, params Type[] components) : this(name, bare: true)
@@ -68,8 +65,7 @@ namespace UnityEngine
                 return componentType.IsInstanceOfType(m_Transform) ? m_Transform : null;
             }
             foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                    if (t != null && GetComponent(t) == null) AddComponent(t);
+                if (GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
             var c = (Component)Activator.CreateInstance(componentType, true);
             Serializer.Normalize(c);
             Attach(c);
@@ -109,12 +105,6 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public T GetComponentInChildren<T>(bool includeInactive = false)
-        {
-            var all = GetComponentsInChildren<T>(includeInactive);
-            return all.Length > 0 ? all[0] : default;
-        }
-
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var list = new List<T>();
@@ -149,25 +139,16 @@ namespace UnityEngine
         }
 
         // ---- SendMessage ----
-        public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
-
         /// <summary>Calls methodName (with one parameter that takes value, or none) on every MonoBehaviour of this active object.</summary>
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        internal void SendMessage(string methodName, object value)
         {
-            bool received = false;
-            if (activeInHierarchy)
-                foreach (var c in components.ToArray())
-                {
-                    if (!(c is MonoBehaviour mb) || c.m_Destroyed) continue;
-                    MethodInfo m = Engine.FindMessage(mb.GetType(), methodName, value);
-                    if (m == null) continue;
-                    received = true;
-                    Engine.Invoke(mb, m, m.GetParameters().Length == 1 ? new[] { value } : null);
-                }
-            if (!received && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
+            if (!activeInHierarchy) return;
+            foreach (var c in components.ToArray())
+            {
+                if (!(c is MonoBehaviour mb) || c.m_Destroyed) continue;
+                MethodInfo m = Engine.FindMessage(mb.GetType(), methodName, value);
+                if (m != null) Engine.Invoke(mb, m, m.GetParameters().Length == 1 ? new[] { value } : null);
+            }
         }
     }
 }

@@ -5,8 +5,8 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        [SerializeField] float m_FieldOfView = 60;
-        public float fieldOfView { get => m_FieldOfView; set => m_FieldOfView = Mathf.Clamp(value, 1E-05f, 179); }
+        [SerializeField] float m_FieldOfView;
+        public float fieldOfView { get => m_FieldOfView; set => m_FieldOfView = value; }
 
         /// <summary>The first enabled Camera on an active object tagged "MainCamera".</summary>
         public static Camera main
@@ -21,7 +21,7 @@ namespace UnityEngine
         }
     }
 
-    public enum LightShadows { None = 0, Hard = 1, Soft = 2 }
+    public enum LightShadows { None, Hard }
 
     public class Light : Behaviour
     {
@@ -37,33 +37,24 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        public Material(Shader shader) { this.shader = shader; name = ""; }
-        public Material(Material source) { shader = source.shader; name = source.name; }
-        public Shader shader { get; set; }
+        public Material(Shader shader) { }
     }
 
-    public class Texture : Object
-    {
-        public int width { get; protected set; }
-        public int height { get; protected set; }
-    }
+    public class Texture : Object { }
 
     public sealed class Texture2D : Texture
     {
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        public Texture2D(int width, int height) { }
     }
 
     public sealed class Sprite : Object
     {
         Sprite() { }
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect };
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite();
     }
 
     public sealed class Font : Object
     {
-        public Font() { }
         public Font(string name) { this.name = name; }
     }
 
@@ -81,16 +72,16 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         [SerializeField] AudioClip m_Clip;
-        [SerializeField] float m_Volume = 1, m_SpatialBlend, m_MinDistance = 1;
+        [SerializeField] float m_Volume = 1, m_SpatialBlend, m_MinDistance;
         [SerializeField] bool m_Loop;
         bool playing;
         double playStart, oneShotEnd = double.MinValue;
 
         public AudioClip clip { get => m_Clip; set => m_Clip = value; }
-        public float volume { get => m_Volume; set => m_Volume = Mathf.Clamp01(value); }
+        public float volume { get => m_Volume; set => m_Volume = value; }
         public bool loop { get => m_Loop; set => m_Loop = value; }
-        public float spatialBlend { get => m_SpatialBlend; set => m_SpatialBlend = Mathf.Clamp01(value); }
-        public float minDistance { get => m_MinDistance; set => m_MinDistance = Math.Max(value, 0); }
+        public float spatialBlend { get => m_SpatialBlend; set => m_SpatialBlend = value; }
+        public float minDistance { get => m_MinDistance; set => m_MinDistance = value; }
 
         static double Now => Time.realtimeSinceStartup;
 
@@ -105,7 +96,6 @@ namespace UnityEngine
         }
 
         public void Pause() => playing = false;
-        public void Stop() { playing = false; oneShotEnd = double.MinValue; }
 
         public void PlayOneShot(AudioClip clip, float volumeScale = 1)
         {
@@ -113,12 +103,7 @@ namespace UnityEngine
             oneShotEnd = Math.Max(oneShotEnd, Now + clip.length);
         }
 
-        bool CanPlay()
-        {
-            if (isActiveAndEnabled) return true;
-            Debug.LogWarning("Can not play a disabled audio source");
-            return false;
-        }
+        bool CanPlay() => isActiveAndEnabled;
     }
 
     public sealed class AudioListener : Behaviour { }
@@ -189,7 +174,7 @@ namespace UnityEngine
     {
         static int level;
         public static int GetQualityLevel() => level;
-        public static void SetQualityLevel(int index, bool applyExpensiveChanges = true) => level = Math.Max(index, 0);
+        public static void SetQualityLevel(int index) => level = index;
         internal static void Reset() => level = 0;
     }
 

@@ -4,13 +4,9 @@ using System;
 namespace UnityEngine
 {
     [Flags]
-    public enum RigidbodyConstraints
-    {
-        None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezePosition = 14,
-        FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezeRotation = 112, FreezeAll = 126
-    }
+    public enum RigidbodyConstraints { FreezePositionX = 1, FreezePositionZ = 2, FreezeRotation = 4 }
 
-    public enum RigidbodyInterpolation { None = 0, Interpolate = 1, Extrapolate = 2 }
+    public enum RigidbodyInterpolation { None, Interpolate }
 
     public class Rigidbody : Component
     {
@@ -21,7 +17,7 @@ namespace UnityEngine
         [SerializeField] RigidbodyInterpolation m_Interpolation;
 
         public Vector3 velocity { get => m_Velocity; set => m_Velocity = value; }
-        public float mass { get => m_Mass; set => m_Mass = Math.Max(value, 1E-07f); }
+        public float mass { get => m_Mass; set => m_Mass = value; }
         public bool isKinematic { get => m_IsKinematic; set => m_IsKinematic = value; }
         public RigidbodyConstraints constraints { get => m_Constraints; set => m_Constraints = value; }
         public RigidbodyInterpolation interpolation { get => m_Interpolation; set => m_Interpolation = value; }
@@ -77,12 +73,7 @@ namespace UnityEngine
 
     public static class Physics
     {
-        /// <summary>Kept: these two colliders would not collide with each other.</summary>
-        public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore = true)
-        {
-            if (collider1 == null || collider2 == null) return;
-            var pair = collider1.GetInstanceID() < collider2.GetInstanceID() ? (collider1, collider2) : (collider2, collider1);
-            if (ignore) Engine.ignoredCollisions.Add(pair); else Engine.ignoredCollisions.Remove(pair);
-        }
+        /// <summary>Nothing collides here, so there is nothing to keep.</summary>
+        public static void IgnoreCollision(Collider collider1, Collider collider2) { }
     }
 }

@@ -1,4 +1,4 @@
-// Part of the stand-in for the Unity engine: scenes (registered by the host), Resources (host prefabs and files under Resources/) and TextAsset.
+// Part of the stand-in for the Unity engine: scenes (registered by the host), Resources (host prefabs and .csv files under Resources/) and TextAsset.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -6,7 +6,7 @@ using UnityEngine.Events;
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single = 0, Additive = 1 }
+    public enum LoadSceneMode { Single }
 
     public struct Scene
     {
@@ -28,19 +28,9 @@ namespace UnityEngine.SceneManagement
         }
 
         /// <summary>Loads at the end of the current frame.</summary>
-        public static void LoadScene(string sceneName) =>
-            Request(Engine.scenes.Find(s => s.name == sceneName), "Scene '" + sceneName + "'");
+        public static void LoadScene(string sceneName) => Engine.pendingScene = Engine.scenes.Find(s => s.name == sceneName);
 
-        public static void LoadScene(int sceneBuildIndex) =>
-            Request(Engine.scenes.Find(s => s.buildIndex == sceneBuildIndex), "Scene with build index: " + sceneBuildIndex);
-
-        static void Request(Engine.SceneEntry scene, string what)
-        {
-            if (scene == null)
-                Debug.LogError(what + " couldn't be loaded because it has not been added to the build settings or the AssetBundle has not been loaded.");
-            else
-                Engine.pendingScene = scene;
-        }
+        public static void LoadScene(int sceneBuildIndex) => Engine.pendingScene = Engine.scenes.Find(s => s.buildIndex == sceneBuildIndex);
 
         internal static void RaiseSceneLoaded(Scene scene)
         {
@@ -60,17 +50,15 @@ namespace UnityEngine
         readonly string m_Text;
         public TextAsset(string text) { m_Text = text ?? ""; }
         public string text => m_Text;
-        public override string ToString() => m_Text;
     }
 
     public static class Resources
     {
         static readonly Dictionary<string, TextAsset> texts = new Dictionary<string, TextAsset>();
-        static readonly string[] textExtensions = { ".txt", ".csv", ".json", ".xml", ".bytes", ".html", ".htm", ".yaml", ".fnt", ".md" };
 
         public static Object Load(string path) => Load<Object>(path);
 
-        /// <summary>A prefab the host registered under path, else a text file under Resources/ beside the program.</summary>
+        /// <summary>A prefab the host registered under path, else a .csv file under Resources/ beside the program.</summary>
         public static T Load<T>(string path) where T : Object
         {
             if (Engine.prefabs.TryGetValue(path, out var prefab) && Object.Alive(prefab))
@@ -78,16 +66,10 @@ namespace UnityEngine
             if (!typeof(T).IsAssignableFrom(typeof(TextAsset))) return null;
             if (texts.TryGetValue(path, out var cached)) return cached as T;
             string full = Path.Combine(AppContext.BaseDirectory, "Resources", path);
-            string dir = Path.GetDirectoryName(full), file = Path.GetFileName(full);
-            if (!Directory.Exists(dir)) return null;
-            foreach (string ext in textExtensions)
-                if (File.Exists(Path.Combine(dir, file + ext)))
-                {
-                    var asset = new TextAsset(File.ReadAllText(Path.Combine(dir, file + ext))) { name = file };
-                    texts[path] = asset;
-                    return asset as T;
-                }
-            return null;
+            if (!File.Exists(full + ".csv")) return null;
+            var asset = new TextAsset(File.ReadAllText(full + ".csv")) { name = Path.GetFileName(full) };
+            texts[path] = asset;
+            return asset as T;
         }
 
         internal static void Clear() => texts.Clear();

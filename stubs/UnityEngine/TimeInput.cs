@@ -14,22 +14,13 @@ namespace UnityEngine
         internal static double timeDouble => inFixedStep ? fixedClock : clock;
         internal static double fixedTimeDouble => fixedClock;
 
-        public static float time => (float)timeDouble;
         public static float deltaTime => inFixedStep ? fixedDeltaTime_ : deltaTime_;
         public static float unscaledDeltaTime => unscaledDeltaTime_;
         public static float timeSinceLevelLoad => (float)(timeDouble - levelLoadClock);
         public static float realtimeSinceStartup => (float)realClock;
         public static int frameCount => frameCount_;
 
-        public static float timeScale
-        {
-            get => timeScale_;
-            set
-            {
-                if (value < 0) { Debug.LogError("Time.timeScale is out of range. Needs to be between 0 and 100."); return; }
-                timeScale_ = value;
-            }
-        }
+        public static float timeScale { get => timeScale_; set => timeScale_ = value; }
 
         public static float fixedDeltaTime { get => fixedDeltaTime_; set => fixedDeltaTime_ = Math.Max(value, 0.0001f); }
 
@@ -55,16 +46,9 @@ namespace UnityEngine
         }
     }
 
-    public enum KeyCode
-    {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        UpArrow = 273, DownArrow, RightArrow, LeftArrow,
-        Mouse0 = 323, Mouse1, Mouse2
-    }
+    public enum KeyCode { R }
 
-    public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
+    public enum TouchPhase { Moved }
 
     public struct Touch
     {
@@ -88,11 +72,7 @@ namespace UnityEngine
         public static bool GetButtonDown(string buttonName) => buttons.Contains(buttonName) && !buttonsBefore.Contains(buttonName);
         public static int touchCount => touches.Length;
 
-        public static Touch GetTouch(int index)
-        {
-            if (index < 0 || index >= touches.Length) throw new ArgumentException("Index out of bounds.");
-            return touches[index];
-        }
+        public static Touch GetTouch(int index) => touches[index];
 
         internal static void SetMouse(Vector3 position, bool held) { mouse = position; mouseHeld = held; }
         internal static void SetKey(KeyCode key, bool held) { if (held) keys.Add(key); else keys.Remove(key); }

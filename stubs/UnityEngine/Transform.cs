@@ -153,16 +153,5 @@ namespace UnityEngine
                 anchoredPosition += new Vector2(offset.x * (1 - pivot.x), offset.y * (1 - pivot.y));
             }
         }
-
-        public Vector2 offsetMax
-        {
-            get => anchoredPosition + new Vector2(m_SizeDelta.x * (1 - pivot.x), m_SizeDelta.y * (1 - pivot.y));
-            set
-            {
-                Vector2 offset = value - offsetMax;
-                m_SizeDelta += offset;
-                anchoredPosition += new Vector2(offset.x * pivot.x, offset.y * pivot.y);
-            }
-        }
     }
 }

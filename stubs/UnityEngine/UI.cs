@@ -21,7 +21,6 @@ namespace UnityEngine.Events
     {
         List<UnityAction> calls = new List<UnityAction>();
         public void AddListener(UnityAction call) => calls.Add(call);
-        public void RemoveListener(UnityAction call) => calls.Remove(call);
         public void RemoveAllListeners() => calls.Clear();
         public void Invoke() { foreach (var call in calls.ToArray()) call(); }
         internal override void CopyListenersFrom(UnityEventBase other) => calls = new List<UnityAction>(((UnityEvent)other).calls);
@@ -32,7 +31,6 @@ namespace UnityEngine.Events
     {
         List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) => calls.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => calls.Remove(call);
         public void RemoveAllListeners() => calls.Clear();
         public void Invoke(T0 arg0) { foreach (var call in calls.ToArray()) call(arg0); }
         internal override void CopyListenersFrom(UnityEventBase other) => calls = new List<UnityAction<T0>>(((UnityEvent<T0>)other).calls);
@@ -46,7 +44,6 @@ namespace UnityEngine.EventSystems
 
     public interface IEventSystemHandler { }
     public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
-    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
     public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
 
     public class PointerEventData
@@ -63,18 +60,16 @@ namespace UnityEngine
     [Serializable]
     public class RectOffset
     {
-        [SerializeField] int m_Left, m_Right, m_Top, m_Bottom;
+        [SerializeField] int m_Left, m_Right;
         public RectOffset() { }
-        public RectOffset(int left, int right, int top, int bottom) { m_Left = left; m_Right = right; m_Top = top; m_Bottom = bottom; }
+        public RectOffset(int left, int right, int top, int bottom) { m_Left = left; m_Right = right; }
         public int left { get => m_Left; set => m_Left = value; }
         public int right { get => m_Right; set => m_Right = value; }
-        public int top { get => m_Top; set => m_Top = value; }
-        public int bottom { get => m_Bottom; set => m_Bottom = value; }
     }
 
-    public enum FontStyle { Normal = 0, Bold = 1, Italic = 2, BoldAndItalic = 3 }
+    public enum FontStyle { Normal }
 
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+    public enum TextAnchor { LowerCenter }
 
     public static class RectTransformUtility
     {
@@ -101,9 +96,9 @@ namespace UnityEngine.UI
         [SerializeField] string m_Text = "";
         [SerializeField] Font m_Font;
         [SerializeField] FontStyle m_FontStyle;
-        [SerializeField] int m_FontSize = 14;
+        [SerializeField] int m_FontSize;
         [SerializeField] TextAnchor m_Alignment;
-        [SerializeField] int m_ResizeTextMaxSize = 40;
+        [SerializeField] int m_ResizeTextMaxSize;
 
         public virtual string text { get => m_Text; set => m_Text = value ?? ""; }
         public Font font { get => m_Font; set => m_Font = value; }
@@ -139,15 +134,14 @@ namespace UnityEngine.UI
     public class Slider : Selectable
     {
         [Serializable] public class SliderEvent : UnityEvent<float> { }
-        [SerializeField] float m_MinValue, m_MaxValue = 1, m_Value;
+        [SerializeField] float m_Value;
         [SerializeField] SliderEvent m_OnValueChanged = new SliderEvent();
 
         public SliderEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
         public float value { get => m_Value; set => Set(value); }
 
-        void Set(float input)
+        void Set(float v)
         {
-            float v = Mathf.Clamp(input, m_MinValue, m_MaxValue);
             if (m_Value == v) return;
             m_Value = v;
             Raise(() => m_OnValueChanged.Invoke(v));
@@ -219,8 +213,8 @@ namespace UnityEngine.UI
     [RequireComponent(typeof(RectTransform))]
     public class Scrollbar : Selectable
     {
-        [SerializeField] float m_Size = 0.2f;
-        public float size { get => m_Size; set => m_Size = Mathf.Clamp01(value); }
+        [SerializeField] float m_Size;
+        public float size { get => m_Size; set => m_Size = value; }
     }
 
     [RequireComponent(typeof(RectTransform))]   // through the Canvas it requires in Unity
