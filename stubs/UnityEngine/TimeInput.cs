@@ -1,5 +1,4 @@
 // Part of the stand-in for the Unity engine: Time (advanced by the host's frames) and Input (set by the host per frame).
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -7,14 +6,14 @@ namespace UnityEngine
     public static class Time
     {
         static double clock, fixedClock, realClock, levelLoadClock;
-        static float timeScale_ = 1, fixedDeltaTime_ = 0.02f, deltaTime_, unscaledDeltaTime_;
+        static float timeScale_ = 1, deltaTime_, unscaledDeltaTime_;
         static int frameCount_;
         static bool inFixedStep;
 
         internal static double timeDouble => inFixedStep ? fixedClock : clock;
         internal static double fixedTimeDouble => fixedClock;
 
-        public static float deltaTime => inFixedStep ? fixedDeltaTime_ : deltaTime_;
+        public static float deltaTime => inFixedStep ? fixedDeltaTime : deltaTime_;
         public static float unscaledDeltaTime => unscaledDeltaTime_;
         public static float timeSinceLevelLoad => (float)(timeDouble - levelLoadClock);
         public static float realtimeSinceStartup => (float)realClock;
@@ -22,7 +21,7 @@ namespace UnityEngine
 
         public static float timeScale { get => timeScale_; set => timeScale_ = value; }
 
-        public static float fixedDeltaTime { get => fixedDeltaTime_; set => fixedDeltaTime_ = Math.Max(value, 0.0001f); }
+        public static float fixedDeltaTime => 0.02f;
 
         internal static void BeginFrame(float realSeconds)
         {
@@ -33,14 +32,14 @@ namespace UnityEngine
             realClock += realSeconds;
         }
 
-        internal static void BeginFixedStep() { fixedClock += fixedDeltaTime_; inFixedStep = true; }
+        internal static void BeginFixedStep() { fixedClock += fixedDeltaTime; inFixedStep = true; }
         internal static void EndFixedStep() => inFixedStep = false;
         internal static void LevelLoaded() => levelLoadClock = clock;
 
         internal static void Reset()
         {
             clock = fixedClock = realClock = levelLoadClock = 0;
-            timeScale_ = 1; fixedDeltaTime_ = 0.02f; deltaTime_ = unscaledDeltaTime_ = 0;
+            timeScale_ = 1; deltaTime_ = unscaledDeltaTime_ = 0;
             frameCount_ = 0;
             inFixedStep = false;
         }
