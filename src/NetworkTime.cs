@@ -51,6 +51,9 @@ public class NetworkTime
 			if (hasInternet)
 			{
 				DateTime timeUpdated = NetworkTime.GetNetwordTime();
+				// A failed fetch has reported false already and returns an empty DateTime.
+				if (timeUpdated == new DateTime())
+					return;
 
 				NetworkTime.UpdatedTime = timeUpdated;
 				// Taken after the blocking fetch returns, so RealTime counts from when the reply
@@ -90,8 +93,8 @@ public class NetworkTime
 	}
 
 	/// <summary>
-	/// Blocking: resolves the name, sends one 48-byte request and waits for the reply on the
-	/// calling thread.
+	/// Blocking: resolves the name, sends one 48-byte request and waits up to 3 s for the reply on
+	/// the calling thread.
 	/// </summary>
 	public static DateTime GetNetwordTime() {
 
@@ -126,16 +129,19 @@ public class NetworkTime
 			{
 				// Connect on a UDP socket only sets the default peer; nothing is sent yet.
 				socket.Connect (ipEndPoint);
+				// A lost reply ends the wait with an error instead of blocking forever.
+				socket.ReceiveTimeout = 3000;
+				socket.Send(ntpData);
+				socket.Receive(ntpData);
 			}
 			catch 
 			{
+				socket.Close();
 				OnUpdate.Invoke( false );
 				BestServerID ++;
 				return new DateTime();
 			}
 
-			socket.Send(ntpData);
-			socket.Receive(ntpData);
 			socket.Close();
 
 			//Offset to get to the "Transmit Timestamp" field (time at which the reply 

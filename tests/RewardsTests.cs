@@ -45,6 +45,7 @@ public class RewardsTests
         TestGame.Click("ButtonDailyOpen");
         Assert.True(TestGame.Logged("AndroidMessage: No internet connection: Please enable the internet connection"));
         Assert.Null(Scenes.Find("rewardPanel"));
+        Assert.InRange(NetworkTime.RealTime, DateTime.UtcNow.AddHours(-1), DateTime.UtcNow.AddHours(1));
     }
 
     [Fact]
