@@ -204,6 +204,7 @@ public class RCCCarCamera : MonoBehaviour {
 
                 radarScript.mainTarget = playerCar.gameObject;
                 scriptCar = playerCar.GetComponent<RCCCarControllerV2>();
+                playerRigid = playerCar.GetComponent<Rigidbody>();
                     scriptCar.restartDashBoard = true;
 
                     scriptCar.enableBar = true;

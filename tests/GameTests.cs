@@ -114,10 +114,15 @@ public class GameTests
         chase.timeToChange = true;
         EngineHost.Run(chase.TimeToChangeNextTarget - 0.5f);
         Assert.Null(map.mainTarget);
+        // The player's car is wrecked and gone; every other car drives at 25 m/s.
+        Object.Destroy(chase.Player);
+        foreach (GameObject car in chase.enemies)
+            car.GetComponent<Rigidbody>().velocity = car.transform.forward * 25;
         EngineHost.Run(1);
         Assert.Contains(map.mainTarget, chase.Targets);
         Assert.Same(map.mainTarget.transform, chase.playerCar);
         Assert.True(chase.scriptCar.restartDashBoard);
+        Assert.Equal(60, chase.GetComponent<Camera>().fieldOfView, 3);
     }
 
     [Fact]
