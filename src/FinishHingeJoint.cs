@@ -137,8 +137,9 @@ public class FinishHingeJoint : MonoBehaviour
 	}
 
     /// <summary>
-    /// Lifts the detached part by speedBoom*deltaTime once. After 0.5 s it gives the part a random
-    /// rotation and removes this component.
+    /// Update starts this on every frame until isCrashed, so the detached part rises by
+    /// speedBoom*deltaTime a frame, slower each time. The first run to end, 0.5 s on, gives the part
+    /// a random rotation and removes this component, which ends the other runs.
     /// </summary>
     public IEnumerator CrashCarAfterBoom()
     {
@@ -154,7 +155,7 @@ public class FinishHingeJoint : MonoBehaviour
         transform.Translate(new Vector3(0,speedBoom,0) * Time.deltaTime);   
         speedBoom--;
         yield return new WaitForSeconds(0.5f);
-        transform.localRotation = new Quaternion(Random.Range(0,359),Random.Range(0,359),Random.Range(0,359),1);
+        transform.localRotation = Quaternion.Euler(Random.Range(0,359),Random.Range(0,359),Random.Range(0,359));
         isCrashed = true; 
         Destroy(this);
     }

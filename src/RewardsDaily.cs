@@ -161,7 +161,8 @@ public class RewardsDaily : MonoBehaviour {
                     ReceivedCarsCount++;
                 } else {
                     // With no car available, this pays the money amount of the second-to-last item
-                    // instead. That needs at least two items.
+                    // instead. That needs at least two items. The call counts the day again.
+                    RewardDay--;
                     ClaimDailyReward(RewardDailyType.MONEY, rewards[rewards.Count - 2].moneyOrCarId);
                 }
                 break;
@@ -235,13 +236,13 @@ public class RewardsDaily : MonoBehaviour {
     }
 
     /// <summary>
-    /// Time left until the next claim. When the seconds part goes negative, the button states are
+    /// Time left until the next claim. When it goes negative, the button states are
     /// recomputed so the timer slot can turn to CLAIM.
     /// </summary>
     public TimeSpan CountTimer {
         get {
             TimeSpan remaining = TimeSaved.Add(RewardsDuration) - NetworkTime.RealTime;
-            if (remaining.Seconds < 0) { CheckRewardsButtonsState(); }
+            if (remaining.Ticks < 0) { CheckRewardsButtonsState(); }
             return remaining;
         }
     }

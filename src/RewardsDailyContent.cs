@@ -25,9 +25,9 @@ public class RewardsDailyContent : MonoBehaviour {
     }
 
     public void Init(RewardsDaily.RewardsDailyItem reward) {
-        // The custom format groups thousands with a space, so 12000 shows as "12 000". A car
+        // Thousands are grouped with a space, so 12000 shows as "12 000" and 500 as "500". A car
         // reward shows "?".
-        textReward.text = reward.rewardType == RewardDailyType.MONEY ? reward.moneyOrCarId.ToString("0 000") : "?";
+        textReward.text = reward.rewardType == RewardDailyType.MONEY ? reward.moneyOrCarId.ToString("#,0", new System.Globalization.NumberFormatInfo { NumberGroupSeparator = " " }) : "?";
         textDays.text = ScriptLocalization.rewardDay + " " + reward.day;
         imageCoins.gameObject.SetActive(reward.rewardType == RewardDailyType.MONEY);
         imageCar.gameObject.SetActive(reward.rewardType == RewardDailyType.CAR);

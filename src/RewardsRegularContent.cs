@@ -126,7 +126,7 @@ public class RewardsRegularContent : MonoBehaviour {
             // The wait uses the count after it was raised. After the first claim the count is 1,
             // so the wait is 10 minutes.
             TimeSpan remaining = TimeSaved.Add(Durations[TimeRewardsCount]) - NetworkTime.RealTime;
-            if (remaining.Seconds < 0) { Activate(RewardRegularState.CLAIM); }
+            if (remaining.Ticks < 0) { Activate(RewardRegularState.CLAIM); }
             return remaining;
         }
     }

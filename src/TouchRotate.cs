@@ -35,6 +35,15 @@ public class TouchRotate : MonoBehaviour
         }
     }
 
+    void Update ()
+    {
+        // A press can fall in a frame with no physics step, where Mouse() would not see it.
+        if (Input.GetMouseButtonDown(0))
+        {
+            lastPos = Input.mousePosition;
+        }
+    }
+
     void FixedUpdate () 
 	{
         MainMethod();
